@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using Dordevel;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Drives one whole session on one object: menus, tower building, cat rescue, camera, sound

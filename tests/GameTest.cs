@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from empty PlayerPrefs and no objects, builds its scene with the example's
+/// builders, drives it with the example's commands, and reads the objects and what is printed.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly StringWriter output = new StringWriter();
+    readonly TextWriter console = Console.Out;
+
+    protected GameTest()
+    {
+        Console.SetOut(output);
+        foreach (UnityEngine.Object go in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
+        {
+            UnityEngine.Object.Destroy(go);
+        }
+        Engine.Frame();
+        PlayerPrefs.DeleteAll();
+        UnityEngine.Random.InitState(1);
+        AndroidJavaObject.onDevice = true;
+        Scenes.Register();
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(console);
+    }
+
+    protected static void Run(params string[] lines)
+    {
+        foreach (string line in lines)
+        {
+            Commands.Run(line);
+        }
+    }
+
+    protected static GameObject Find(string name)
+    {
+        return GameObject.Find(name);
+    }
+
+    protected static string Text(string name)
+    {
+        return Find(name).GetComponent<UnityEngine.UI.Text>().text;
+    }
+}
