@@ -59,7 +59,7 @@ public static class Commands
         }
         catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
         {
-            Console.WriteLine("usage: see README.md (" + line + ")");
+            Console.WriteLine(e is ArgumentException ? e.Message : "usage: see README.md (" + line + ")");
         }
     }
 
