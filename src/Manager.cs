@@ -779,9 +779,8 @@ public class Manager : MonoBehaviour
             }
 
             cloneCat = Instantiate(catType, catPosition, Quaternion.identity) as GameObject;
-            // Every branch is spawned from branch1, even though branchType is chosen above. The
-            // branch is tracked so Reset can destroy it.
-            cloneBranch = Instantiate(branch1, branchPosition, Quaternion.identity) as GameObject;
+            // The branch is tracked so Reset can destroy it.
+            cloneBranch = Instantiate(branchType, branchPosition, Quaternion.identity) as GameObject;
             allBranches.Add(cloneBranch);
         }
     }
@@ -832,6 +831,7 @@ public class Manager : MonoBehaviour
     public void Share()
     {
         string message = "#cytetix https://share.example/app";
+        Application.OpenURL("https://twitter.com/intent/tweet?text=" + Uri.EscapeDataString(message));
     }
 
     /// <summary>
@@ -1002,8 +1002,7 @@ public class Manager : MonoBehaviour
 
     public void settingsMusic()
     {
-        // A stored 0 means off, and it is also the default when the key is missing, so music stays
-        // off until toggled, except on first launch, where checkSoundFirst starts it.
+        // A stored 0 means off and 1 on; checkSoundFirst stores 1 on the first launch.
         int musicSetting = PlayerPrefs.GetInt("DisableMusic");
         if (musicSetting == 0)
         {
@@ -1092,11 +1091,13 @@ public class Manager : MonoBehaviour
     }
 
     /// <summary>
-    /// Used on first launch. It turns music and sound on without storing either flag, so the next
-    /// launch reads the missing keys as off.
+    /// Used on first launch. It turns music and sound on and stores both flags as on, so the next
+    /// launch reads them as on.
     /// </summary>
     private void checkSoundFirst()
     {
+        PlayerPrefs.SetInt("DisableMusic", 1);
+        PlayerPrefs.SetInt("DisableSound", 1);
         string msgOff = "ON";
         string msgOff_ru = "Вкл";
         gameAudio.Play();

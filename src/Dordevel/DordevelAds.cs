@@ -145,7 +145,8 @@ namespace Dordevel
 
         public static void LoadButton()
         {
-            // The static calls do nothing until the SDK object has been set.
+            // LoadButton and RunButtonAction do nothing until the SDK object has been set; ShowAd
+            // then draws the placeholder ad.
             if (DordevelSDKObject != null)
             {
                 DordevelSDKObject.Call("LoadButton");
@@ -165,6 +166,10 @@ namespace Dordevel
             if (DordevelSDKObject != null)
             {
                 DordevelSDKObject.Call("ShowAd");
+            }
+            else
+            {
+                DummyAdShow = true;
             }
         }
 
