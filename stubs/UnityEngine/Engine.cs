@@ -94,22 +94,31 @@ namespace UnityEngine
             {
                 return;
             }
-            obj.destroyed = true;
             if (obj is Component component)
             {
+                component.destroyed = true;
                 component.gameObject.components.Remove(component);
                 return;
             }
             GameObject go = (GameObject)obj;
-            foreach (Transform child in go.transform.children.ToList())
-            {
-                DestroyNow(child.gameObject);
-            }
             go.transform.siblings.Remove(go.transform);
+            Forget(go);
+        }
+
+        /// <summary>
+        /// Its children stay under it, so that a script still holding it finds them.
+        /// </summary>
+        static void Forget(GameObject go)
+        {
+            go.destroyed = true;
             objects.Remove(go);
             foreach (Component part in go.components)
             {
                 part.destroyed = true;
+            }
+            foreach (Transform child in go.transform.children)
+            {
+                Forget(child.gameObject);
             }
         }
 
