@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -25,6 +27,7 @@ public abstract class GameTest : IDisposable
         PlayerPrefs.DeleteAll();
         UnityEngine.Random.InitState(1);
         AndroidJavaObject.onDevice = true;
+        Application.hasQuit = false;
         Scenes.Register();
     }
 
@@ -44,6 +47,30 @@ public abstract class GameTest : IDisposable
     protected static GameObject Find(string name)
     {
         return GameObject.Find(name);
+    }
+
+    /// <summary>
+    /// The live objects of that name, oldest first.
+    /// </summary>
+    protected static List<GameObject> All(string name)
+    {
+        return UnityEngine.Object.FindObjectsOfType(typeof(GameObject)).Cast<GameObject>().Where(go => go.name == name).ToList();
+    }
+
+    /// <summary>
+    /// Taps once and waits for the fireman to climb.
+    /// </summary>
+    protected static void Place(int blocks)
+    {
+        for (int i = 0; i < blocks; i++)
+        {
+            Run("tap", "wait 2");
+        }
+    }
+
+    protected int Count(string printed)
+    {
+        return output.ToString().Split('\n').Count(line => line.TrimEnd() == printed);
     }
 
     protected static string Text(string name)
