@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -15,10 +16,12 @@ public abstract class GameTest : IDisposable
 {
     protected readonly StringWriter output = new StringWriter();
     readonly TextWriter console = Console.Out;
+    readonly CultureInfo culture = CultureInfo.CurrentUICulture;
 
     protected GameTest()
     {
         Console.SetOut(output);
+        CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
         foreach (UnityEngine.Object go in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
         {
             UnityEngine.Object.Destroy(go);
@@ -34,6 +37,7 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         Console.SetOut(console);
+        CultureInfo.CurrentUICulture = culture;
     }
 
     protected static void Run(params string[] lines)

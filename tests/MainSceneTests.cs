@@ -230,16 +230,8 @@ public class MainSceneTests : GameTest
     [Fact]
     public void RussianSystemLanguageSwapsTextsAndSprites()
     {
-        CultureInfo culture = CultureInfo.CurrentUICulture;
         CultureInfo.CurrentUICulture = new CultureInfo("ru-RU");
-        try
-        {
-            Run("load mainscene", "wait 0.1");
-        }
-        finally
-        {
-            CultureInfo.CurrentUICulture = culture;
-        }
+        Run("load mainscene", "wait 0.1");
         Assert.Equal("Спасено котов", Text("saved_cats"));
         Assert.Equal("Музыка:", Text("music_text"));
         Assert.Equal("Вкл", Text("sound"));

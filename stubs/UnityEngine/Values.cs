@@ -146,12 +146,11 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// Pixels are carried, not drawn.
+    /// </summary>
     public struct Color
     {
-        public float r;
-        public float g;
-        public float b;
-        public float a;
     }
 
     public static class Mathf
