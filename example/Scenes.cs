@@ -41,8 +41,9 @@ public static class Scenes
     static void Loading()
     {
         GameObject loading = Make("SceneLoading");
-        loading.AddComponent<SceneLoading>().loadingBar = Make("loadingBar", 0f, 0f, loading).AddComponent<Image>();
-        loading.GetComponentInChildren<Image>().fillAmount = 0f;
+        Image loadingBar = Make("loadingBar", 0f, 0f, loading).AddComponent<Image>();
+        loadingBar.fillAmount = 0f;
+        loading.AddComponent<SceneLoading>().loadingBar = loadingBar;
     }
 
     /// <summary>

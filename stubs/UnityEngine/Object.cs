@@ -153,17 +153,14 @@ namespace UnityEngine
         /// </summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
-            IEnumerable<T> found = components.OfType<T>();
             if (!includeInactive && !activeSelf)
             {
-                found = Enumerable.Empty<T>();
+                return new T[0];
             }
+            IEnumerable<T> found = components.OfType<T>();
             foreach (Transform child in transform.children)
             {
-                if (includeInactive || child.gameObject.activeSelf)
-                {
-                    found = found.Concat(child.gameObject.GetComponentsInChildren<T>(includeInactive));
-                }
+                found = found.Concat(child.gameObject.GetComponentsInChildren<T>(includeInactive));
             }
             return found.ToArray();
         }
