@@ -40,6 +40,7 @@ public class Manager : MonoBehaviour
     public GameObject bubble;
     public float speedCamera;
     public float speedMan;
+    private float speedManStart;
     public float speedCat;
     public GameObject fireMan;
     public GameObject cloud1;
@@ -132,6 +133,7 @@ public class Manager : MonoBehaviour
         bubblePosition = new Vector3(0f, 0f, 0f);
         firemanStartPos = fireMan.transform.position;
         firemanStartRot = fireMan.transform.rotation;
+        speedManStart = speedMan;
 
         Renderer blockRenderer = blocks.GetComponent<Renderer>();
         blockWidth = blockRenderer.bounds.size.x;
@@ -295,12 +297,15 @@ public class Manager : MonoBehaviour
 
         if (shake > 0f)
         {
-            // Adds a random vertical offset each frame, plus the current x and a z of −10. The
-            // camera therefore drifts rather than oscillating about a fixed point while shake is
-            // above zero.
-            Vector3 shakePos = new Vector3(this.gameObject.transform.position.x, UnityEngine.Random.insideUnitSphere.y * 0.5f, -10f);
-            this.gameObject.transform.position = this.gameObject.transform.position + shakePos;
+            // Moves the camera by a random vertical offset of up to 0.5 about where it stopped
+            // rising, and puts it back there once the shake is over.
+            Vector3 shakePos = new Vector3(0f, UnityEngine.Random.insideUnitSphere.y * 0.5f, 0f);
+            this.gameObject.transform.position = camEndPosition + shakePos;
             shake -= Time.deltaTime;
+            if (shake <= 0f)
+            {
+                this.gameObject.transform.position = camEndPosition;
+            }
         }
         else
         {
@@ -332,8 +337,7 @@ public class Manager : MonoBehaviour
                 Debug.Log("Rotation: " + allBlocks[allBlocks.Count - 1].transform.rotation.x + " " + allBlocks[allBlocks.Count - 1].transform.rotation.y + " " + allBlocks[allBlocks.Count - 1].transform.rotation.z);
 
                 // This compares the quaternion's z component, not an angle: 0.15 is about 17
-                // degrees of roll. With one block or fewer, the tower can tilt and endGame is set,
-                // yet no end sequence starts.
+                // degrees of roll.
                 if (Mathf.Abs(allBlocks[allBlocks.Count - 1].transform.rotation.z) > 0.15)
                 {
                     fireMan.transform.position = allBlocks[allBlocks.Count - 1].transform.position;
@@ -361,7 +365,7 @@ public class Manager : MonoBehaviour
 
                             StartCoroutine(WinWait(2.0f, 1));
                         }
-                        else if (this.countObjects > 1)
+                        else
                         {
 
                             gameAudio.PlayOneShot(stairs_fall_classic, volumeSound);
@@ -455,8 +459,8 @@ public class Manager : MonoBehaviour
 
                 if (countObjects > 1)
                 {
-                    // After the first block, the climb speed is overwritten to 4 and stays so,
-                    // since Reset does not restore it.
+                    // After the first block, the climb speed is 4 until Reset restores the
+                    // configured one.
                     speedMan = 4f;
                 }
 
@@ -1200,6 +1204,7 @@ public class Manager : MonoBehaviour
         allBlocks.Clear();
         fireMan.transform.position = firemanStartPos;
         fireMan.transform.rotation = firemanStartRot;
+        speedMan = speedManStart;
         firstPress = false;
         endGame = false;
 
@@ -1211,11 +1216,11 @@ public class Manager : MonoBehaviour
         Destroy(cloneBubble);
         Destroy(cloneCat);
 
-        // The speed is restored to the start value, but it is written to the clip only when the
-        // clip is playing, and StartGame relies on this.
+        // The speed is restored to the start value and written to the clip, whether or not the
+        // clip is still playing.
         speedConst = 0.7f;
 
-        if (addBlockAnim != null && addBlockAnim.isPlaying)
+        if (addBlockAnim != null)
         {
             addBlockAnim["AddBlockAnim"].speed = speedConst;
             addBlockAnim.Stop();

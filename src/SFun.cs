@@ -13,9 +13,8 @@ public class SFun {
 	}
 
 	public static Texture2D textureFromSprite(Sprite sprite) {
-		// Only the width is compared. A sprite as wide as its texture gets the shared texture
-		// back.
-		if (sprite.rect.width != sprite.texture.width) {
+		// A sprite the size of its whole texture gets the shared texture back.
+		if (sprite.rect.width != sprite.texture.width || sprite.rect.height != sprite.texture.height) {
 			Texture2D newText = new Texture2D((int)sprite.rect.width, (int)sprite.rect.height);
 			Color[] newColors = sprite.texture.GetPixels((int)sprite.textureRect.x, 
 			                                             (int)sprite.textureRect.y, 

@@ -143,13 +143,14 @@ public class MainSceneTests : GameTest
         PlayerPrefs.SetInt("StairsTotal", 10);
         Run("load mainscene", "wait 0.1", "click MainCamera StartGame");
         Place(6);
+        Vector3 camera = Find("MainCamera").transform.position;
         Run("tilt blocks(Clone) 20", "wait 2");
         Assert.False(Find("finalMenu").activeSelf);
         Assert.Equal(1, Count("PlayOneShot stairs_fall_classic2 1"));
         Assert.Equal(1, Count("PlayOneShot fallen 1"));
         Run("wait 0.6");
         Assert.Equal(1, Count("PlayOneShot fireman_ground_hit 1"));
-        Assert.NotEqual(-10f, Find("MainCamera").transform.position.z);
+        Assert.Equal(camera, Find("MainCamera").transform.position);
         Assert.True(Find("finalMenu").activeSelf);
         Assert.Equal(16, PlayerPrefs.GetInt("StairsTotal"));
         Assert.Equal(1, PlayerPrefs.GetInt("CatTotal"));
@@ -158,13 +159,15 @@ public class MainSceneTests : GameTest
         Assert.Equal("1", Text("catCountFinal"));
         Assert.True(Find("record").activeSelf);
         Assert.False(Find("saved_cats").activeSelf);
+        Run("click MainCamera StartGame");
+        Assert.Equal(0.7f, Animation("addBlock")["AddBlockAnim"].speed, 4);
     }
 
     [Fact]
     public void LowTowerFallPlaysTheShortSound()
     {
         Run("load mainscene", "wait 0.1", "click MainCamera StartGame");
-        Place(2);
+        Place(1);
         Run("tilt blocks(Clone) 20", "wait 1.6");
         Assert.Equal(1, Count("PlayOneShot stairs_fall_classic 1"));
         Assert.Equal(0, Count("PlayOneShot fallen 1"));
