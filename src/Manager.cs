@@ -437,16 +437,16 @@ public class Manager : MonoBehaviour
                         cloneBubble = Instantiate(bubble, bubblePosition, Quaternion.identity) as GameObject;
 
                         int rand = UnityEngine.Random.Range(0, 100);
-                        AudioClip aacClip;
+                        AudioClip meowClip;
                         if (rand < 50)
                         {
-                            aacClip = meow_1;
+                            meowClip = meow_1;
                         }
                         else
                         {
-                            aacClip = meow_2;
+                            meowClip = meow_2;
                         }
-                        gameAudio.PlayOneShot(aacClip, volumeSound);
+                        gameAudio.PlayOneShot(meowClip, volumeSound);
                     }
 
                 }
@@ -1040,29 +1040,29 @@ public class Manager : MonoBehaviour
     private void checkSound()
     {
         int musicSetting = PlayerPrefs.GetInt("DisableMusic");
-        string msgOff = "";
-        string msgOff_ru = "";
+        string msgMusic = "";
+        string msgMusic_ru = "";
         if (musicSetting == 0)
         {
-            msgOff = "OFF";
-            msgOff_ru = "Выкл";
+            msgMusic = "OFF";
+            msgMusic_ru = "Выкл";
             gameAudio.Stop();
         }
         else
         {
-            msgOff = "ON";
-            msgOff_ru = "Вкл";
+            msgMusic = "ON";
+            msgMusic_ru = "Вкл";
             gameAudio.Play();
         }
 
         if (Application.systemLanguage.ToString().Equals("Russian"))
         {
-            Manager.getChildGameObject(settingsMenu, "music").GetComponent<Text>().text = msgOff_ru;
+            Manager.getChildGameObject(settingsMenu, "music").GetComponent<Text>().text = msgMusic_ru;
 
         }
         else
         {
-            Manager.getChildGameObject(settingsMenu, "music").GetComponent<Text>().text = msgOff;
+            Manager.getChildGameObject(settingsMenu, "music").GetComponent<Text>().text = msgMusic;
         }
 
         int soundSetting = PlayerPrefs.GetInt("DisableSound");
@@ -1102,18 +1102,18 @@ public class Manager : MonoBehaviour
     {
         PlayerPrefs.SetInt("DisableMusic", 1);
         PlayerPrefs.SetInt("DisableSound", 1);
-        string msgOff = "ON";
-        string msgOff_ru = "Вкл";
+        string msgMusic = "ON";
+        string msgMusic_ru = "Вкл";
         gameAudio.Play();
 
         if (Application.systemLanguage.ToString().Equals("Russian"))
         {
-            Manager.getChildGameObject(settingsMenu, "music").GetComponent<Text>().text = msgOff_ru;
+            Manager.getChildGameObject(settingsMenu, "music").GetComponent<Text>().text = msgMusic_ru;
 
         }
         else
         {
-            Manager.getChildGameObject(settingsMenu, "music").GetComponent<Text>().text = msgOff;
+            Manager.getChildGameObject(settingsMenu, "music").GetComponent<Text>().text = msgMusic;
         }
 
         volumeSound = 1.0f;
