@@ -530,10 +530,8 @@ public class Manager : MonoBehaviour
             // Freezes the block and part placed four steps back, so only the top few pieces still
             // react to physics. This needs at least four entries in each list; countObjects >= 5
             // guarantees that, because each earlier call added one block and one part.
-            Rigidbody2D rigidbody = allBlocks[allBlocks.Count - 4].GetComponent<Rigidbody2D>();
-            rigidbody.isKinematic = true;
-            Rigidbody2D rigidbody1 = allBlocksParts[allBlocksParts.Count - 4].GetComponent<Rigidbody2D>();
-            rigidbody1.isKinematic = true;
+            allBlocks[allBlocks.Count - 4].GetComponent<Rigidbody2D>().isKinematic = true;
+            allBlocksParts[allBlocksParts.Count - 4].GetComponent<Rigidbody2D>().isKinematic = true;
         }
 
         // Only the first branch that matches runs, so a count divisible by 7 always takes −0.1.
@@ -583,7 +581,7 @@ public class Manager : MonoBehaviour
         // The new block takes the current x of the swinging addBlock, which is where the player's
         // timing matters. It is rounded to two decimals, so 1.236 becomes 1.24.
         blockPos.x = addBlock.transform.position.x;
-        blockPos.x = (float)(Mathf.Round(blockPos.x * 100) / 100);
+        blockPos.x = Mathf.Round(blockPos.x * 100) / 100;
         // Stacks the block one block height plus half a part height above the previous block, or
         // above the start block for the first placement.
         blockPos.y = blockPos.y + blockHeight + partHeight / 2;

@@ -58,7 +58,7 @@ public class NewBlock : MonoBehaviour
             // Recomputed on every tap as one block height above where the tree is now.
             targetTree = new Vector3(tree.transform.position.x, tree.transform.position.y + blocksHeigth, 1);
 
-            GameObject cloneBlocks = (GameObject) Instantiate(blocks, blockTop, Quaternion.identity);
+            Instantiate(blocks, blockTop, Quaternion.identity);
 
 
             if (countObjects % 2 == 0)
