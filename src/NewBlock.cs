@@ -38,8 +38,8 @@ public class NewBlock : MonoBehaviour
             txt.text = "Count blocks: " + countObjects;
 
 
-            Renderer blocksWidth = blocks.GetComponent<Renderer>();
-            float blocksHeigth = blocksWidth.bounds.size.y;
+            Renderer blocksRenderer = blocks.GetComponent<Renderer>();
+            float blocksHeight = blocksRenderer.bounds.size.y;
             Vector3 blockTop;
             // The first block sits on bottom; later ones stack from the static blockpos.
             if (countObjects == 1)
@@ -52,11 +52,11 @@ public class NewBlock : MonoBehaviour
             }
 
             blockTop.x = addBlock.transform.position.x;
-            blockTop.y = blockTop.y + blocksHeigth;
+            blockTop.y = blockTop.y + blocksHeight;
             blockTop.z = 2;
 
             // Recomputed on every tap as one block height above where the tree is now.
-            targetTree = new Vector3(tree.transform.position.x, tree.transform.position.y + blocksHeigth, 1);
+            targetTree = new Vector3(tree.transform.position.x, tree.transform.position.y + blocksHeight, 1);
 
             Instantiate(blocks, blockTop, Quaternion.identity);
 
@@ -82,7 +82,7 @@ public class NewBlock : MonoBehaviour
             }
             // Example: 3 blocks of height 0.5 give 0.5. The cat is removed once this reaches its
             // y.
-            float towerHeight = (countObjects*blocksHeigth) - 1;
+            float towerHeight = (countObjects*blocksHeight) - 1;
             Debug.Log("Tower height: " + towerHeight);
             if (cloneCat != null)
             {

@@ -13,19 +13,19 @@ public class NewBlockAnimation : MonoBehaviour
     public static Vector3 targetPosition;
     private float width;
     private float height;
-    private float width2;
-    private float height2;
+    private float blocksWidth;
+    private float blocksHeight;
 
     // Use this for initialization
     void Start()
     {
         step = speed*Time.deltaTime;
-        Renderer widthObj = gameObject.GetComponent<Renderer>();
-        width = widthObj.bounds.size.x;
-        height = widthObj.bounds.size.y;
-        Renderer blocksWidth = blocks.GetComponent<Renderer>();
-        width2 = blocksWidth.bounds.size.x;
-        height2 = blocksWidth.bounds.size.y;
+        Renderer objRenderer = gameObject.GetComponent<Renderer>();
+        width = objRenderer.bounds.size.x;
+        height = objRenderer.bounds.size.y;
+        Renderer blocksRenderer = blocks.GetComponent<Renderer>();
+        blocksWidth = blocksRenderer.bounds.size.x;
+        blocksHeight = blocksRenderer.bounds.size.y;
         // The first target is ten of its own widths to the right, on z 1.
         targetPosition = new Vector3(gameObject.transform.position.x + width * 10, gameObject.transform.position.y, 1);
     }

@@ -15,14 +15,14 @@ public class SFun {
 	public static Texture2D textureFromSprite(Sprite sprite) {
 		// A sprite the size of its whole texture gets the shared texture back.
 		if (sprite.rect.width != sprite.texture.width || sprite.rect.height != sprite.texture.height) {
-			Texture2D newText = new Texture2D((int)sprite.rect.width, (int)sprite.rect.height);
+			Texture2D newTexture = new Texture2D((int)sprite.rect.width, (int)sprite.rect.height);
 			Color[] newColors = sprite.texture.GetPixels((int)sprite.textureRect.x, 
 			                                             (int)sprite.textureRect.y, 
 			                                             (int)sprite.textureRect.width, 
 			                                             (int)sprite.textureRect.height);
-			newText.SetPixels(newColors);
-			newText.Apply();
-			return newText;
+			newTexture.SetPixels(newColors);
+			newTexture.Apply();
+			return newTexture;
 		} else return sprite.texture;
 	}
 	
